@@ -1,0 +1,53 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class ExitScript : MonoBehaviour, TileScript
+{
+
+    public GameObject exitAnimationPrefab;
+
+    private void Start()
+    {
+        transform.position = new Vector3(0.625f * Mathf.Round(transform.position.x / 0.625f), 0.625f * Mathf.Round(transform.position.y / 0.625f), 0);
+        transform.eulerAngles = new Vector3(0, 0, 90 * Mathf.Round(transform.eulerAngles.z / 90));
+    }
+
+    public bool CanPass(Collider2D col)
+    {
+        return true;
+    }
+
+    public void TriggerEnter(Collider2D col)
+    {
+        GameObject gb = Instantiate(exitAnimationPrefab);
+        GameObject canvas = FindObjectOfType<Canvas>().gameObject;
+
+        gb.transform.SetParent(canvas.transform);
+
+        gb.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+        gb.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
+        gb.GetComponent<RectTransform>().sizeDelta = new Vector2(1080, 1080);
+
+        DataManager dataManager = new DataManager();
+        string LevelName = SceneManager.GetActiveScene().name.Split('-')[0];
+        int levelNumber = int.Parse(SceneManager.GetActiveScene().name.Split('-')[1]);
+        int LevelsCount = dataManager.GetLevelCount(LevelName);
+        dataManager.SetCompletion(LevelName, levelNumber);
+        if(LevelsCount > levelNumber)
+        {
+            gb.GetComponent<ExitAnimationScript>().levelName = LevelName + "-" + (levelNumber + 1);
+        }
+        else if ("tutorial".Equals(LevelName))
+        {
+            gb.GetComponent<ExitAnimationScript>().levelName = "rate";
+        }
+        else
+        {
+            gb.GetComponent<ExitAnimationScript>().levelName = "menu";
+        }
+    }
+
+    public void TriggerExit(Collider2D col)
+    {
+    }
+}
