@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PathPart : MonoBehaviour
+{
+    public Vector2 direction;
+}
