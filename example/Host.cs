@@ -31,7 +31,9 @@ public static class Host
                 if (cell == 'P')
                 {
                     player = Box(position, "Default").AddComponent<PlayerController>();
-                    player.movementPerSeconde = 25;
+                    // a frame's step (22/60) fits no slide of fewer than 22 cells a whole number of times: when it does,
+                    // the slide's last step is a full one, not the exact rest, and an undone path part stays
+                    player.movementPerSeconde = 22;
                     player.pathPartPrefab = Prefab(Box(position, "Path"));
                     player.pathPartPrefab.transform.localScale = new Vector3(0.2f, 0.2f, 1);
                     player.pathPartPrefab.AddComponent<PathPart>();
