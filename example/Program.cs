@@ -26,16 +26,17 @@ if (leaderboardButton.interactable)
     new GPGManager().ShowLeaderboard();
 }
 
+var swipes = new[] { "l", "r", "u", "d" };
+var directions = new[] { Vector2.left, Vector2.right, Vector2.up, Vector2.down };
 string move;
-while ((move = Console.ReadLine()) != null)
+while ((move = Console.ReadLine()?.Trim()) != null)
 {
-    var directions = new[] { Vector2.left, Vector2.right, Vector2.up, Vector2.down };
-    var index = Array.IndexOf(new[] { "l", "r", "u", "d" }, move.Trim());
+    var index = Array.IndexOf(swipes, move);
     if (index >= 0)
     {
         Host.Swipe(directions[index]);
     }
-    else if (move.Trim() == "b")
+    else if (move == "b")
     {
         player.GoBack();
     }
