@@ -239,6 +239,9 @@ public class GameTests
         advertisement.UpdateAdvertisement();
         Assert.Equal(1, data.GetNumberOfAdsDisplayed());
         Assert.Equal(0, data.GetTimeSinceLastAdvertisement());
+
+        advertisement.UpdateAdvertisement();
+        Assert.Equal(1, data.GetNumberOfAdsDisplayed());
     }
 
     [Fact]

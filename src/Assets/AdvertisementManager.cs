@@ -46,6 +46,7 @@ public class AdvertisementManager : MonoBehaviour
             var showOptions = new UnityEngine.Advertisements.ShowOptions();
             showOptions.resultCallback = HandleShowResult;
             Advertisements.Show("defaultZone", showOptions);
+            timeSinceLastAdvertisement = 0;
             dataManager.SetTimeSinceLastAdvertisement(0);
             dataManager.SetLastPlayDate(DateTime.Now);
         }
