@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using Advertisements = UnityEngine.Advertisements.Advertisement;
+using UnityEngine.Advertisements;
 
 public class AdvertisementManager : MonoBehaviour
 {
@@ -39,13 +39,13 @@ public class AdvertisementManager : MonoBehaviour
         var lastPlayDate = dataManager.GetLastPlayDate();
         var levelCompleted = dataManager.GetCompletion("5x5");
 
-        if (active && Advertisements.IsReady() && levelCompleted >= 1
+        if (active && Advertisement.IsReady() && levelCompleted >= 1
             && (DateTime.Now.Date.CompareTo(lastPlayDate.Date) != 0
             || timeSinceLastAdvertisement >= advertisementPeriodInSecond))
         {
-            var showOptions = new UnityEngine.Advertisements.ShowOptions();
+            var showOptions = new ShowOptions();
             showOptions.resultCallback = HandleShowResult;
-            Advertisements.Show("defaultZone", showOptions);
+            Advertisement.Show("defaultZone", showOptions);
             timeSinceLastAdvertisement = 0;
             dataManager.SetTimeSinceLastAdvertisement(0);
             dataManager.SetLastPlayDate(DateTime.Now);
@@ -56,18 +56,18 @@ public class AdvertisementManager : MonoBehaviour
         }
     }
 
-    private void HandleShowResult(UnityEngine.Advertisements.ShowResult result)
+    private void HandleShowResult(ShowResult result)
     {
         switch (result)
         {
-            case UnityEngine.Advertisements.ShowResult.Finished:
+            case ShowResult.Finished:
                 dataManager.IncrementNumberOfAdsDisplayed();
                 break;
 
-            case UnityEngine.Advertisements.ShowResult.Skipped:
+            case ShowResult.Skipped:
                 break;
 
-            case UnityEngine.Advertisements.ShowResult.Failed:
+            case ShowResult.Failed:
                 break;
         }
     }
