@@ -11,14 +11,14 @@ public class CameraResizer : MonoBehaviour
 
     private void Start()
     {
-        if ((float)Screen.width / (float)Screen.height < aspectRatio)
+        if ((float)Screen.width / Screen.height < aspectRatio)
         {
-            var size = GetComponent<Camera>().orthographicSize - cameraWidth * (float)Screen.height / (float)Screen.width;
+            var size = GetComponent<Camera>().orthographicSize - cameraWidth * Screen.height / Screen.width;
             GetComponent<Camera>().orthographicSize -= size;
             transform.Translate(0, size, 0);
             if (GetComponent<BoxCollider2D>() != null)
             {
-                var newCameraWidth = 2f * GetComponent<Camera>().orthographicSize * ((float)Screen.width / (float)Screen.height);
+                var newCameraWidth = 2f * GetComponent<Camera>().orthographicSize * ((float)Screen.width / Screen.height);
                 var newCameraHeight = 2f * GetComponent<Camera>().orthographicSize;
                 GetComponent<BoxCollider2D>().size = new Vector2(newCameraWidth, newCameraHeight);
             }

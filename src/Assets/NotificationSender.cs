@@ -1,7 +1,6 @@
 using Assets.SimpleAndroidNotifications;
 using System;
 using UnityEngine;
-using SystemLanguage = UnityEngine.SystemLanguage;
 
 public class NotificationSender : MonoBehaviour
 {

@@ -354,7 +354,7 @@ public class PlayerController : MonoBehaviour
     private void CreateNewPathPart()
     {
 
-        GameObject gb = (GameObject)Instantiate(pathPartPrefab, new Vector3(transform.position.x, transform.position.y, 0), Quaternion.identity);
+        GameObject gb = Instantiate(pathPartPrefab, new Vector3(transform.position.x, transform.position.y, 0), Quaternion.identity);
             gb.GetComponent<PathPart>().direction = (positionStack.Peek() - transform.position).normalized;
         pathStack.Push(gb);
     }
