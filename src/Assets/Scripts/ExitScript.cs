@@ -19,31 +19,31 @@ public class ExitScript : MonoBehaviour, TileScript
 
     public void TriggerEnter(Collider2D col)
     {
-        GameObject gb = Instantiate(exitAnimationPrefab);
+        GameObject exitAnimation = Instantiate(exitAnimationPrefab);
         GameObject canvas = FindObjectOfType<Canvas>().gameObject;
 
-        gb.transform.SetParent(canvas.transform);
+        exitAnimation.transform.SetParent(canvas.transform);
 
-        gb.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
-        gb.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
-        gb.GetComponent<RectTransform>().sizeDelta = new Vector2(1080, 1080);
+        exitAnimation.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+        exitAnimation.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
+        exitAnimation.GetComponent<RectTransform>().sizeDelta = new Vector2(1080, 1080);
 
         DataManager dataManager = new DataManager();
-        string LevelName = SceneManager.GetActiveScene().name.Split('-')[0];
+        string mode = SceneManager.GetActiveScene().name.Split('-')[0];
         int levelNumber = int.Parse(SceneManager.GetActiveScene().name.Split('-')[1]);
-        int LevelsCount = dataManager.GetLevelCount(LevelName);
-        dataManager.SetCompletion(LevelName, levelNumber);
-        if(LevelsCount > levelNumber)
+        int levelCount = dataManager.GetLevelCount(mode);
+        dataManager.SetCompletion(mode, levelNumber);
+        if(levelCount > levelNumber)
         {
-            gb.GetComponent<ExitAnimationScript>().levelName = LevelName + "-" + (levelNumber + 1);
+            exitAnimation.GetComponent<ExitAnimationScript>().levelName = mode + "-" + (levelNumber + 1);
         }
-        else if ("tutorial".Equals(LevelName))
+        else if ("tutorial".Equals(mode))
         {
-            gb.GetComponent<ExitAnimationScript>().levelName = "rate";
+            exitAnimation.GetComponent<ExitAnimationScript>().levelName = "rate";
         }
         else
         {
-            gb.GetComponent<ExitAnimationScript>().levelName = "menu";
+            exitAnimation.GetComponent<ExitAnimationScript>().levelName = "menu";
         }
     }
 

@@ -354,9 +354,9 @@ public class PlayerController : MonoBehaviour
     private void CreateNewPathPart()
     {
 
-        GameObject gb = Instantiate(pathPartPrefab, new Vector3(transform.position.x, transform.position.y, 0), Quaternion.identity);
-            gb.GetComponent<PathPart>().direction = (positionStack.Peek() - transform.position).normalized;
-        pathStack.Push(gb);
+        GameObject pathPart = Instantiate(pathPartPrefab, new Vector3(transform.position.x, transform.position.y, 0), Quaternion.identity);
+            pathPart.GetComponent<PathPart>().direction = (positionStack.Peek() - transform.position).normalized;
+        pathStack.Push(pathPart);
     }
 
 
